@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class Coin : MonoBehaviour
+{
+    public AudioClip PickupSound;
+
+    private void OnTriggerEnter (Collider collider)
+    {
+        // The cast assumes a RunnerStage is current whenever a seed can be touched.
+        RunnerStage stage = (RunnerStage)Core.Instance.CurrentLevel.CurrentStage;
+        Ship ship = collider.GetComponent<Ship>();
+        if (ship != null)
+        {
+            Debug.Log("Trigger:  Ship/Seed");
+            // Only colliders carrying a Ship count; deactivating afterwards makes each seed count
+            // once.
+            stage.CoinsCollected++;
+            stage.SpawnCoinEffect(transform);
+            AudioManager.Instance.FX.Play(PickupSound);
+            gameObject.SetActive(false);
+        }
+    }
+}

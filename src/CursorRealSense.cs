@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class CursorRealSense : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+    {
+        // Plays the cursor animation once when the object starts.
+        AnimatedUITexture m_AnimatedUITexture = GetComponent<AnimatedUITexture>();
+        m_AnimatedUITexture.Play(AnimatedUITexture.PlaybackType.Once, 0, 0);
+    }
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        // The RealSense hand position is applied as a local position with no conversion.
+        Vector3 temp = Core.Instance.RealSense.HandScreenPosition;
+
+        transform.localPosition = temp;
+	}
+}
