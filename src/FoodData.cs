@@ -205,7 +205,7 @@ public class FoodData : MonoBehaviour
 			while (reader.Read ()) {
 				switch (reader.NodeType) {
 				case XmlNodeType.Element:
-					if (reader.Name == "Calroies")
+					if (reader.Name == "Calories")
 						Calories.Read (reader);
 					else if (reader.Name == "Fat")
 						Fat.Read (reader);

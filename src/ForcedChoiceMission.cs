@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ForcedChoiceMission: Mission
+{
+    public string MenuName;
+    public Dialogue ForcedChoiceIntroDialogue;
+}
