@@ -172,6 +172,9 @@ public static class Program
         PageSet pageSet = Core.Instance.PageSet;
         Console.WriteLine("pages: " + string.Join(" > ", pageSet.Stack.Select(p => p.name)) + (Core.Instance.Paused ? "  (paused)" : string.Empty));
         Console.WriteLine("user: " + Core.Instance.UserName + "  shields: " + Core.Instance.Shields + "  fitness level: " + Core.Instance.FitnessLevel);
+        string sounds = string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
+        if (sounds.Length > 0)
+            Console.WriteLine("sounds: " + sounds);
         foreach (Page page in pageSet.Stack)
         {
             if (!page.gameObject.activeInHierarchy)
@@ -195,6 +198,7 @@ public static class Program
             Button button = child.GetComponent<Button>();
             Text text = child.GetComponent<Text>();
             Image image = child.GetComponent<Image>();
+            RawImage raw = child.GetComponent<RawImage>();
             Animator animator = child.GetComponent<Animator>();
             if (field != null)
                 Console.WriteLine("  input  " + childPath + " = \"" + field.text + "\"");
@@ -204,6 +208,10 @@ public static class Program
                 Console.WriteLine("  text   " + childPath + " = \"" + text.text + "\"" + (text.color == Color.green ? " (lit)" : string.Empty));
             else if (image != null && image.type == Image.Type.Filled)
                 Console.WriteLine("  fill   " + childPath + " = " + image.fillAmount.ToString("0.00"));
+            else if (image != null && image.enabled && image.sprite != null)
+                Console.WriteLine("  image  " + childPath + " = " + image.sprite.name);
+            else if (raw != null && raw.enabled && raw.texture != null)
+                Console.WriteLine("  image  " + childPath + " = " + raw.texture.name);
             else if (animator != null && child.name == "Callout")
                 Console.WriteLine("  callout " + childPath + (animator.GetCurrentAnimatorStateInfo(0).IsName("callout_open") ? " open" : " closed"));
             else if (child.GetComponents<Component>().Length == 1 && child.childCount == 0)

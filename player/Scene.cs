@@ -79,7 +79,8 @@ public static class Scene
         hud.PairsRemaining = Label(pairs, "PairsRemaining");
         Transform time = Obj("Time", hud.transform, true, -600, 480).transform;
         hud.TimeRemaining = Label(time, "TimeRemaining");
-        hud.TimeHighlight = Obj("TimeHighlight", time, false);
+        // The highlight is not one of the modes' parts: the outro lights it over the map's HUD.
+        hud.TimeHighlight = Obj("TimeHighlight", hud.transform, false, -600, 480);
         Transform collected = Obj("Collected", hud.transform, true, 800, 400).transform;
         hud.TotalSeeds = Label(collected, "TotalSeeds", "0");
         hud.TotalCoins = Label(collected, "TotalCoins", "0");
@@ -174,9 +175,10 @@ public static class Scene
         dialogue.DocBohdieImage = Blank("DocBohdie");
         dialogue.DirectorScarlettImage = Blank("DirectorScarlett");
         Animator dialogueAnimator = dialogue.gameObject.AddComponent<Animator>();
-        dialogueAnimator.AddState("DialoguePage_Idle", 0f, new DialoguePage_Idle());
-        dialogueAnimator.AddState("LeftPanelOpen");
-        dialogueAnimator.AddState("RightPanelOpen");
+        // Only the open panel is up: both are closed at idle (after DialoguePage_Idle set the next line).
+        dialogueAnimator.AddState("DialoguePage_Idle", 0f, new DialoguePage_Idle(), new PanelsOpen(dialogue, false, false));
+        dialogueAnimator.AddState("LeftPanelOpen", 0f, new PanelsOpen(dialogue, true, false));
+        dialogueAnimator.AddState("RightPanelOpen", 0f, new PanelsOpen(dialogue, false, true));
         dialogueAnimator.AddTransition("DialoguePage_Idle", "LeftPanelOpen", "OpenLeftPanel");
         dialogueAnimator.AddTransition("DialoguePage_Idle", "RightPanelOpen", "OpenRightPanel");
         dialogueAnimator.AddTransition("LeftPanelOpen", "DialoguePage_Idle", "CloseLeftPanel");
@@ -360,7 +362,7 @@ public static class Scene
         Star star1 = Star(stars, mapStars, "Star1", 1, 400, 800);
         LearningMission learning = Mission<LearningMission>(star1, "LearningMission", -3, 2, false);
         learning.Dialogue = Dialogue("Dialogue/Learning", 3);
-        learning.Dialogue.Lines[1].SupportGameObject = Obj("LearningSupport", stars, false);
+        learning.Dialogue.Lines[1].SupportGameObject = Obj("LearningSupport", core.PageSet.GetComponentInChildren<DialoguePage>(true).transform, false);
 
         CampaignMission campaign = Mission<CampaignMission>(star1, "CampaignMission", 3, 2, true);
         campaign.TitleTerm = "Campaign/Title";
@@ -474,6 +476,29 @@ public static class Scene
             dialogue.Lines[i].Character = i % 2 == 0 ? Character.DocBohdie : Character.DirectorScarlett;
         }
         return dialogue;
+    }
+
+    /// <summary>
+    /// What the dialogue page's panel animations do: a state shows the panels that are open in it.
+    /// </summary>
+    private class PanelsOpen : StateMachineBehaviour
+    {
+        private DialoguePage m_Page;
+        private bool m_Left;
+        private bool m_Right;
+
+        public PanelsOpen(DialoguePage page, bool left, bool right)
+        {
+            m_Page = page;
+            m_Left = left;
+            m_Right = right;
+        }
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            m_Page.LeftPanel.gameObject.SetActive(m_Left);
+            m_Page.RightPanel.gameObject.SetActive(m_Right);
+        }
     }
 
     //---------------------------------------------------------------------------------------------

@@ -24,7 +24,8 @@ public class OutroLevel : Level
     protected override void Update()
     {
         base.Update();
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // During the cutscene Escape only skips the movie (CutscenePage), it does not pause.
+        if (Input.GetKeyDown(KeyCode.Escape) && !(Core.Instance.PageSet.CurrentPage is CutscenePage))
         {
             Core.Instance.PageSet.GetPage<PausePage>().PushDialog();
         }
