@@ -114,7 +114,7 @@ public static class Program
             case "send":
             {
                 string[] pathMethod = rest.Split(new[] { ' ' }, 2);
-                GameObject go = Find(pathMethod[0]);
+                GameObject go = Find(pathMethod[0], true);
                 if (go == null)
                     return;
                 if (pathMethod.Length < 2)
@@ -122,7 +122,11 @@ public static class Program
                     Console.WriteLine("error: send needs a method");
                     return;
                 }
-                go.SendMessage(pathMethod[1].Trim());
+                if (go.activeInHierarchy)
+                    go.SendMessage(pathMethod[1].Trim());
+                else // a scene's wiring calls the method even on an inactive object (a page that is down)
+                    foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+                        behaviour.GetType().GetMethod(pathMethod[1].Trim(), Type.EmptyTypes)?.Invoke(behaviour, null);
                 Engine.Frame();
                 return;
             }
@@ -139,15 +143,15 @@ public static class Program
     /// GameObject.Find, where a step of the path may take an index among siblings of the same name
     /// ("MissionButton(Clone)[1]"), as show prints it.
     /// </summary>
-    private static GameObject Find(string path)
+    private static GameObject Find(string path, bool inactive = false)
     {
-        GameObject go = string.IsNullOrEmpty(path) ? null : path.Contains("[") ? FindIndexed(path) : GameObject.Find(path);
+        GameObject go = string.IsNullOrEmpty(path) ? null : path.Contains("[") || (inactive && path.Contains("/")) ? FindIndexed(path, inactive) : GameObject.Find(path);
         if (go == null)
             Console.WriteLine("error: no active object at " + path);
         return go;
     }
 
-    private static GameObject FindIndexed(string path)
+    private static GameObject FindIndexed(string path, bool inactive)
     {
         string[] steps = path.Split('/');
         Transform t = Engine.RootObjects.Where(r => r.activeSelf && r.name == steps[0]).Select(r => r.transform).FirstOrDefault();
@@ -160,7 +164,7 @@ public static class Program
                 name = name.Substring(0, open);
             t = t.Cast<Transform>().Where(c => c.name == name).Skip(index).FirstOrDefault();
         }
-        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+        return t != null && (inactive || t.gameObject.activeInHierarchy) ? t.gameObject : null;
     }
 
     /// <summary>
@@ -175,6 +179,7 @@ public static class Program
         string sounds = string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
         if (sounds.Length > 0)
             Console.WriteLine("sounds: " + sounds);
+        ShowKinect();
         foreach (Page page in pageSet.Stack)
         {
             if (!page.gameObject.activeInHierarchy)
@@ -182,6 +187,29 @@ public static class Program
             Console.WriteLine("[" + page.name + "]" + (page.EnableInput ? string.Empty : " (input off)"));
             ShowChildren(page.transform, Path(page.transform));
         }
+    }
+
+    /// <summary>
+    /// With a sensor playing: whether Kinect input is on, the active body, its primary hand's cursor
+    /// (screen point, hand state, close time), the skeleton objects, and the runner ship's x.
+    /// </summary>
+    private static void ShowKinect()
+    {
+        CylavelKinect2 kinect = CylavelKinect2.Instance;
+        if (kinect.Bodies.Length == 0)
+            return;
+        Windows.Kinect.Body body = kinect.ActiveBody;
+        CylavelKinect2InputModule.BodyInput input = body == null ? null : CylavelKinect2InputModule.Instance.GetBodyInput(body.TrackingId);
+        CylavelKinect2InputModule.Hand hand = input == null ? null : input.RightHand.IsPrimary ? input.RightHand : input.LeftHand.IsPrimary ? input.LeftHand : null;
+        string text = "kinect: " + (kinect.UseKinect ? "on" : "off") + (body == null ? string.Empty : "  body " + body.TrackingId);
+        if (hand != null)
+            text += "  cursor " + (hand == input.RightHand ? "right" : "left") + " (" + hand.ScreenPosition.x.ToString("0") + "," + hand.ScreenPosition.y.ToString("0") + ") " + hand.HandState + " " + hand.ClosedTime.ToString("0.00") + (input.HoverObject == null ? string.Empty : " over " + Path(input.HoverObject.transform));
+        foreach (GameObject go in Engine.RootObjects.Where(r => r.name.StartsWith("Body:")))
+            text += "  skeleton " + go.name + " (" + go.transform.childCount + " joints)";
+        RunnerSet runner = UnityEngine.Object.FindObjectOfType<RunnerSet>();
+        if (runner != null && runner.gameObject.activeInHierarchy)
+            text += "  ship x " + runner.Ship.transform.position.x.ToString("0.0");
+        Console.WriteLine(text);
     }
 
     private static void ShowChildren(Transform parent, string path)
@@ -206,6 +234,8 @@ public static class Program
                 Console.WriteLine("  button " + childPath + (button.IsInteractable() ? string.Empty : " (off)"));
             else if (text != null)
                 Console.WriteLine("  text   " + childPath + " = \"" + text.text + "\"" + (text.color == Color.green ? " (lit)" : string.Empty));
+            else if (image != null && parent.GetComponent<CursorPage>() != null)
+                Console.WriteLine("  cursor " + childPath + " = " + image.sprite.name + " at (" + child.localPosition.x.ToString("0") + "," + child.localPosition.y.ToString("0") + ")");
             else if (image != null && image.type == Image.Type.Filled)
                 Console.WriteLine("  fill   " + childPath + " = " + image.fillAmount.ToString("0.00"));
             else if (image != null && image.enabled && image.sprite != null)

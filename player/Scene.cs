@@ -122,7 +122,8 @@ public static class Scene
         token.FoodImage = tokenPrefab.AddComponent<Image>();
         token.CorrectImage = Obj("Correct", tokenPrefab.transform).AddComponent<Image>();
         token.IncorrectImage = Obj("Incorrect", tokenPrefab.transform).AddComponent<Image>();
-        hud.FoodPlate = Obj("FoodPlate", carouselPart, true, 600, 0).AddComponent<FoodPlate>();
+        // The plate's focused slot sits 100 left of it: clear of RotateRight, which a hand must reach.
+        hud.FoodPlate = Obj("FoodPlate", carouselPart, true, 800, 0).AddComponent<FoodPlate>();
         GameObject slotPrefab = hud.FoodPlate.PlateSlotPrefab = Prefab("PlateSlot");
         FoodPlateSlot slot = slotPrefab.AddComponent<FoodPlateSlot>();
         slot.Background = slotPrefab.AddComponent<Image>();
@@ -642,10 +643,12 @@ public static class Scene
 
     private static RectTransform HandCursor(Transform parent, string name, out Image progress)
     {
+        // The cursor sits under the hand, so it must not catch the raycast meant for the buttons.
         GameObject hand = Obj(name, parent);
-        hand.AddComponent<Image>();
+        hand.AddComponent<Image>().raycastTarget = false;
         progress = Obj("Progress", hand.transform).AddComponent<Image>();
         progress.type = Image.Type.Filled;
+        progress.raycastTarget = false;
         return (RectTransform)hand.transform;
     }
 
