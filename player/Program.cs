@@ -236,6 +236,8 @@ public static class Program
                 Console.WriteLine("  text   " + childPath + " = \"" + text.text + "\"" + (text.color == Color.green ? " (lit)" : string.Empty));
             else if (image != null && parent.GetComponent<CursorPage>() != null)
                 Console.WriteLine("  cursor " + childPath + " = " + image.sprite.name + " at (" + child.localPosition.x.ToString("0") + "," + child.localPosition.y.ToString("0") + ")");
+            else if (image != null && child.GetComponent<Popup>() != null)
+                Console.WriteLine("  popup  " + childPath + " = " + (image.sprite != null ? image.sprite.name : string.Empty));
             else if (image != null && image.type == Image.Type.Filled)
                 Console.WriteLine("  fill   " + childPath + " = " + image.fillAmount.ToString("0.00"));
             else if (image != null && image.enabled && image.sprite != null)
@@ -244,6 +246,10 @@ public static class Program
                 Console.WriteLine("  image  " + childPath + " = " + raw.texture.name);
             else if (animator != null && child.name == "Callout")
                 Console.WriteLine("  callout " + childPath + (animator.GetCurrentAnimatorStateInfo(0).IsName("callout_open") ? " open" : " closed"));
+            else if (child.GetComponent<FloatMeter>() != null)
+                Console.WriteLine("  meter  " + childPath + " = " + (child.GetComponent<FloatMeter>().Indicator.localPosition.y / ((RectTransform)child).rect.height).ToString("0.00"));
+            else if (animator != null && child.GetComponent<Alien>() != null)
+                Console.WriteLine("  alien  " + childPath + " = " + new[] { "Eat", "LevelUp", "LevelDown", "Idle0", "Idle1", "Idle2", "Idle3", "Idle4", "Idle5" }.FirstOrDefault(s => animator.GetCurrentAnimatorStateInfo(0).IsName(s)));
             else if (child.GetComponents<Component>().Length == 1 && child.childCount == 0)
                 Console.WriteLine("  mark   " + childPath);
             if (field == null)

@@ -393,8 +393,8 @@ public class QuickSortStage : Stage
 
         yield return new WaitForSeconds(animDuration);
 
-        // A new pair is shown only if the round has not ended and time remains.
-        if ( m_MenuItemsRemaining >= 0 && m_EndTime == float.MaxValue && (Time.time - m_StartTime < Duration))
+        // A new pair is shown only if pairs remain, the round has not ended and time remains.
+        if ( m_MenuItemsRemaining > 0 && m_EndTime == float.MaxValue && (Time.time - m_StartTime < Duration))
         {
             Core.Instance.FoodButtonLeft.Button.interactable = true;
             Core.Instance.FoodButtonRight.Button.interactable = true;
