@@ -228,7 +228,12 @@ public static class Program
             Image image = child.GetComponent<Image>();
             RawImage raw = child.GetComponent<RawImage>();
             Animator animator = child.GetComponent<Animator>();
-            if (field != null)
+            FoodToken token = child.GetComponent<FoodToken>();
+            if (token != null)
+                Console.WriteLine("  food   " + childPath + " = " + (token.FoodImage.enabled ? token.FoodImage.sprite.name : "none") + (token.CorrectImage.gameObject.activeSelf ? " (correct)" : token.IncorrectImage.gameObject.activeSelf ? " (incorrect)" : string.Empty));
+            else if (child.GetComponent<FoodPlateSlot>() != null)
+                Console.WriteLine("  slot   " + childPath + (image.color == Color.green ? " (lit)" : string.Empty));
+            else if (field != null)
                 Console.WriteLine("  input  " + childPath + " = \"" + field.text + "\"");
             else if (button != null)
                 Console.WriteLine("  button " + childPath + (button.IsInteractable() ? string.Empty : " (off)"));
@@ -250,8 +255,8 @@ public static class Program
                 Console.WriteLine("  meter  " + childPath + " = " + (child.GetComponent<FloatMeter>().Indicator.localPosition.y / ((RectTransform)child).rect.height).ToString("0.00"));
             else if (animator != null && child.GetComponent<Alien>() != null)
                 Console.WriteLine("  alien  " + childPath + " = " + new[] { "Eat", "LevelUp", "LevelDown", "Idle0", "Idle1", "Idle2", "Idle3", "Idle4", "Idle5" }.FirstOrDefault(s => animator.GetCurrentAnimatorStateInfo(0).IsName(s)));
-            else if (child.GetComponents<Component>().Length == 1 && child.childCount == 0)
-                Console.WriteLine("  mark   " + childPath);
+            else if ((animator != null || child.GetComponents<Component>().Length == 1) && child.childCount == 0)
+                Console.WriteLine("  mark   " + childPath + (child.localPosition.x != 0f ? " at x " + child.localPosition.x.ToString("0") : string.Empty));
             if (field == null)
                 ShowChildren(child, childPath);
         }

@@ -128,6 +128,7 @@ public static class Scene
         FoodPlateSlot slot = slotPrefab.AddComponent<FoodPlateSlot>();
         slot.Background = slotPrefab.AddComponent<Image>();
         slot.Foreground = Obj("Foreground", slotPrefab.transform).AddComponent<Image>();
+        slot.FocusBackgroundColor = Color.green;
 
         hud.MapParts = new Transform[0];
         hud.FreeChoiceParts = new[] { objective, totals, meters, carouselPart };
@@ -326,6 +327,7 @@ public static class Scene
         runner.BackgroundMusic = Clip("RunnerMusic", 60f);
         runner.LaserSound = runner.MoveSound = runner.EnterScreenSound = runner.MessageSound = Clip("RunnerFx", 0.3f);
         runner.ExplosionFxPrefab = Prefab("ExplosionFx");
+        runner.ExplosionFxPrefab.AddComponent<MeshRenderer>();
         Explosion explosion = runner.ExplosionFxPrefab.AddComponent<Explosion>();
         explosion.ScaleCurve = explosion.DisplacementCurve = explosion.ClipCurve = explosion.RampMinCurve = explosion.RampMaxCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         runner.CoinPickupFxPrefab = Prefab("CoinPickupFx");
