@@ -116,7 +116,10 @@ public static class Program
                 string[] pathMethod = rest.Split(new[] { ' ' }, 2);
                 GameObject go = Find(pathMethod[0], true);
                 if (go == null)
+                {
+                    Console.WriteLine("error: no object at " + pathMethod[0]);
                     return;
+                }
                 if (pathMethod.Length < 2)
                 {
                     Console.WriteLine("error: send needs a method");
@@ -255,6 +258,8 @@ public static class Program
                 Console.WriteLine("  meter  " + childPath + " = " + (child.GetComponent<FloatMeter>().Indicator.localPosition.y / ((RectTransform)child).rect.height).ToString("0.00"));
             else if (animator != null && child.GetComponent<Alien>() != null)
                 Console.WriteLine("  alien  " + childPath + " = " + new[] { "Eat", "LevelUp", "LevelDown", "Idle0", "Idle1", "Idle2", "Idle3", "Idle4", "Idle5" }.FirstOrDefault(s => animator.GetCurrentAnimatorStateInfo(0).IsName(s)));
+            else if (child.name == "CreditsScroll")
+                Console.WriteLine("  scroll " + childPath + " = " + child.localPosition.y.ToString("0"));
             else if ((animator != null || child.GetComponents<Component>().Length == 1) && child.childCount == 0)
                 Console.WriteLine("  mark   " + childPath + (child.localPosition.x != 0f ? " at x " + child.localPosition.x.ToString("0") : string.Empty));
             if (field == null)

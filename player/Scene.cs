@@ -223,7 +223,7 @@ public static class Scene
         GestureImage(Page<HandWarningPage>(pages)).ConfirmationSound = Clip("Confirmation", 0.5f);
 
         FovWarningPage fov = Page<FovWarningPage>(pages);
-        fov.Background = fov.gameObject.AddComponent<Image>();
+        fov.Background = Obj("Background", fov.transform).AddComponent<Image>();
         fov.User = Obj("User", fov.transform).AddComponent<Image>();
         fov.WarningHighlight = Obj("WarningHighlight", fov.transform).AddComponent<Image>();
         fov.Text = Label(fov.transform, "Text");
@@ -583,7 +583,10 @@ public static class Scene
 
     private static T GestureImage<T>(T page) where T : Page
     {
-        Obj("Confirmation", Obj("gesture image", page.transform).transform, false).AddComponent<Image>();
+        GameObject confirmation = Obj("Confirmation", Obj("gesture image", page.transform).transform, false);
+        confirmation.AddComponent<Image>();
+        // A mark, so that show tells when the confirmation is up.
+        Obj("Check", confirmation.transform);
         return page;
     }
 

@@ -194,9 +194,14 @@ public class Core : Minigame
         m_UserId = userId;
     }
 
+    /// <summary>
+    /// A user exists once it has a name: the map level sets user 0 up with no name until a login
+    /// names it.
+    /// </summary>
     public bool UserExists(int userId)
     {
-        return m_Users.ContainsKey(userId);
+        string userName;
+        return m_Users.TryGetValue(userId, out userName) && !string.IsNullOrEmpty(userName);
     }
 
     /// <summary>
