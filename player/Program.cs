@@ -116,10 +116,7 @@ public static class Program
                 string[] pathMethod = rest.Split(new[] { ' ' }, 2);
                 GameObject go = Find(pathMethod[0], true);
                 if (go == null)
-                {
-                    Console.WriteLine("error: no object at " + pathMethod[0]);
                     return;
-                }
                 if (pathMethod.Length < 2)
                 {
                     Console.WriteLine("error: send needs a method");
