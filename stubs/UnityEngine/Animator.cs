@@ -120,7 +120,6 @@ namespace UnityEngine
 
         /// <summary>The trigger stays set until a transition consumes it or it is reset.</summary>
         public void SetTrigger(string name) { m_Triggers.Add(name); }
-        public void ResetTrigger(string name) { m_Triggers.Remove(name); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(m_Current); }
 
