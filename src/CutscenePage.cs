@@ -27,7 +27,8 @@ public class CutscenePage: TransitionPage
     public override void Hide()
     {
         base.Hide();
-        // Stops the wait loop so a hidden page neither pops again nor stops audio.
+        // Stops the wait loops so a hidden page neither pops again nor stops audio.
+        StopCoroutine("Co_WaitForReady");
         StopCoroutine("Co_WaitForMovie");
     }
 
@@ -64,7 +65,7 @@ public class CutscenePage: TransitionPage
     private void StartMovie()
     {
         m_MovieImage.texture = Cutscene;
-        // If the movie is not ready, nothing plays and no wait loop runs, so the page stays shown.
+        // A movie that is not ready yet starts once it is (Co_WaitForReady).
         if (Cutscene != null && Cutscene.isReadyToPlay)
         {
             Cutscene.Play();
@@ -82,6 +83,25 @@ public class CutscenePage: TransitionPage
 
             StartCoroutine("Co_WaitForMovie");
         }
+        else
+        {
+            StartCoroutine("Co_WaitForReady");
+        }
+    }
+
+    private IEnumerator Co_WaitForReady()
+    {
+        // Space or Escape skips the movie while it is still getting ready.
+        while (!Cutscene.isReadyToPlay)
+        {
+            if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Escape))
+            {
+                TransitionToPop();
+                yield break;
+            }
+            yield return null;
+        }
+        StartMovie();
     }
 
     private void StopMovie()

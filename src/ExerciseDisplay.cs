@@ -37,7 +37,7 @@ public class ExerciseDisplay : MonoBehaviour {
     }
 
     public void Show(bool visible) {
-        this.gameObject.SetActive(false);
+        this.gameObject.SetActive(visible);
     }
 
     /// <summary>

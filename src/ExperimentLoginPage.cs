@@ -44,10 +44,12 @@ public class ExperimentLoginPage : TransitionPage
         CylavelKinect2.Instance.UseKinect = m_Save_UseKinect;
 
         StopCoroutine("Co_WaitForRegistration");
+        PlayDay1.onClick.RemoveAllListeners();
+        PlayDay2.onClick.RemoveAllListeners();
     }
 
     /// <summary>
-    /// Click listeners are added here and removed only when registration finishes. The loop exits
+    /// Click listeners are added here and removed when registration finishes or the page hides. The loop exits
     /// only after a click while the name is non-empty, and the buttons stay disabled while the name
     /// is empty.
     /// </summary>

@@ -25,6 +25,14 @@ public class FaceRecognitionPage : InstructionsPage
         m_Confirmation.gameObject.SetActive(false);
     }
 
+    public override void Hide()
+    {
+        base.Hide();
+
+        // A page hidden during the wait no longer pins the FOV warning.
+        Core.Instance.PageSet.GetPage<FovWarningPage>().StayVisible = false;
+    }
+
     protected override void OnTransitionInEnd()
     {
         base.OnTransitionInEnd();
@@ -36,7 +44,7 @@ public class FaceRecognitionPage : InstructionsPage
     private IEnumerator Co_WaitForHand()
     {
         // Keeps the FOV warning pinned for the whole wait. The flag is cleared just before the
-        // pop.
+        // pop, or when the page hides.
         Core.Instance.PageSet.GetPage<FovWarningPage>().StayVisible = true;
 
         // Don't let the face just appear in the field of view and pop away - this bugs the player

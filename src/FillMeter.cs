@@ -19,6 +19,7 @@ public class FillMeter : Meter
         if (animDuration <= 0f)
         {
             m_Value = value;
+            StopCoroutine("Co_AnimateValue");
             FillImage.fillAmount = value;
         }
         else

@@ -20,6 +20,7 @@ public class FloatMeter : Meter
         if (animDuration <= 0f)
         {
             m_Value = value;
+            StopCoroutine("Co_AnimateValue");
 
             RectTransform meterTrans = GetComponent<RectTransform>();
             RectTransform indicatorTrans = Indicator.GetComponent<RectTransform>();

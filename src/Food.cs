@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 /// <summary>
 /// Plain data for one food, filled from XML.
 /// </summary>
@@ -56,28 +57,28 @@ public class Food  {
                         if (reader.Name == "calories")
                         {
                             // A value that fails to parse makes TryParse set the field to 0. The
-                            // parse uses the current culture.
-                            float.TryParse(reader.Value, out this.Calories);
+                            // file's numbers are read the same in every culture.
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Calories);
                         }
                         else if (reader.Name == "fat")
                         {
-                            float.TryParse(reader.Value, out this.Fat);
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Fat);
                         }
                         else if (reader.Name == "protein")
                         {
-                            float.TryParse(reader.Value, out this.Protein);
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Protein);
                         }
                         else if (reader.Name == "carbs")
                         {
-                            float.TryParse(reader.Value, out this.Carbs);
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Carbs);
                         }
                         else if (reader.Name == "fiber")
                         {
-                            float.TryParse(reader.Value, out this.Fiber);
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Fiber);
                         }
                         else if (reader.Name == "vitamins")
                         {
-                            float.TryParse(reader.Value, out this.Vitamins);
+                            float.TryParse(reader.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.Vitamins);
                         }
                     }
                 }

@@ -81,7 +81,8 @@ public class FoodCarousel : MonoBehaviour {
         }
 
         m_FocusIndex = 0;
-        // Clearing the flag here lets RotateTo snap even if a rotation was interrupted.
+        // Stopping a running rotation and clearing the flag lets RotateTo snap to the new menu.
+        StopCoroutine("Co_RotateTo");
         m_IsRotating = false;
         RotateTo(0, 0f);
     }

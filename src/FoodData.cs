@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +57,7 @@ public class FoodData : MonoBehaviour
 		m_Foods.Clear ();
 		m_ActiveDailyTarget = null;
 
-		XmlTextReader xmlReader = new XmlTextReader (FoodDataFileName);
+		using (XmlTextReader xmlReader = new XmlTextReader (FoodDataFileName))
 		while (xmlReader.Read ()) {
 			if (xmlReader.NodeType != XmlNodeType.Element)
 				continue;
@@ -188,10 +189,10 @@ public class FoodData : MonoBehaviour
 			public void Read (XmlReader reader)
 			{
 				// A missing or malformed attribute leaves the value at 0.
-				float.TryParse (reader.GetAttribute ("low"), out Low);
-				float.TryParse (reader.GetAttribute ("target"), out Target);
-				float.TryParse (reader.GetAttribute ("high"), out High);
-				float.TryParse (reader.GetAttribute ("maximum"), out Maximum);
+				float.TryParse (reader.GetAttribute ("low"), NumberStyles.Float, CultureInfo.InvariantCulture, out Low);
+				float.TryParse (reader.GetAttribute ("target"), NumberStyles.Float, CultureInfo.InvariantCulture, out Target);
+				float.TryParse (reader.GetAttribute ("high"), NumberStyles.Float, CultureInfo.InvariantCulture, out High);
+				float.TryParse (reader.GetAttribute ("maximum"), NumberStyles.Float, CultureInfo.InvariantCulture, out Maximum);
 			}
 		}
 		/// <summary>
@@ -200,7 +201,7 @@ public class FoodData : MonoBehaviour
 		public void Read (XmlReader reader)
 		{
 			Name = reader.GetAttribute ("name");
-			float.TryParse (reader.GetAttribute ("normalizationPercent"), out NormalizationPercent);
+			float.TryParse (reader.GetAttribute ("normalizationPercent"), NumberStyles.Float, CultureInfo.InvariantCulture, out NormalizationPercent);
 
 			while (reader.Read ()) {
 				switch (reader.NodeType) {

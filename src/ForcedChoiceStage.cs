@@ -87,10 +87,12 @@ public class ForcedChoiceStage : Stage
 
 	public override void EndStage()
 	{
-		// Both coroutines are stopped before the listeners are removed, so no pending eat can fire
-		// after the stage ends.
+		// The coroutines are stopped before the listeners are removed, so no pending eat can fire
+		// after the stage ends; input comes back on if the outro was cut off.
 		StopCoroutine("Co_PlayIntro");
 		StopCoroutine("Co_EatFood");
+		StopCoroutine("Co_PlayOuttro");
+		Core.Instance.InputEnabled = true;
 
 		Core.Instance.FoodButtonLeft.Button.onClick.RemoveListener(FoodButtonLeft_Click);
 		Core.Instance.FoodButtonRight.Button.onClick.RemoveListener(FoodButtonRight_Click);

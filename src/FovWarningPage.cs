@@ -158,7 +158,7 @@ public class FovWarningPage : TransitionPage
 
 				if (CylavelRealSense.Instance.BlobPosValid)
 				{
-					Vector3 blobCenterPos = CylavelRealSense.Instance.BlobPosClosest;
+					Vector3 blobCenterPos = CylavelRealSense.Instance.BlobPosCenter;
 					Vector3 blobClosestPos = CylavelRealSense.Instance.BlobPosClosest;
 
 					debugText += string.Format("Blob Center: {0:0.00}, {1:0.00}, {2:0.00}\n", blobCenterPos.x, blobCenterPos.y, blobCenterPos.z);

@@ -142,10 +142,13 @@ public class FreeChoiceStage : Stage
 
     public override void EndStage()
     {
-        // Stopping these first keeps a pending intro from adding listeners, or a pending eat from
-        // moving to the next slot, after the stage has ended.
+        // Stopping these first keeps a pending intro from adding listeners, a pending eat from
+        // moving to the next slot, or an outro from ending the stage again, after the stage has
+        // ended; input comes back on if the outro was cut off.
         StopCoroutine("Co_PlayIntro");
         StopCoroutine("Co_EatFood");
+        StopCoroutine("Co_PlayOuttro");
+        Core.Instance.InputEnabled = true;
 
         var hudPage = Core.Instance.PageSet.GetPage<HudPage>();
         // Removal is needed because listeners are only added at the end of the intro; without it a

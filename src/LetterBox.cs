@@ -28,5 +28,9 @@ public class LetterBox : MonoBehaviour
 			float h = (Screen.height * targetaspect) / Screen.width;
 			GetComponent<Camera>().rect = new Rect((1.0f-h)/2.0f, 0.0f,(h),1.0f);		
 		}
+		else
+		{
+			GetComponent<Camera>().rect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
+		}
 	}
 }

@@ -34,6 +34,8 @@ public class LoginPage : TransitionPage
         // Leaving the page stops face tracking and user search.
         Core.Instance.RealSense.FacePaused = true;
         Core.Instance.RealSense.EnableUserSearch = false;
+        Core.Instance.PageSet.GetPage<FovWarningPage>().StayVisible = false;
+        SubmitRegistration.onClick.RemoveAllListeners();
 
         // The coroutines were started by name, so they must be stopped by the same strings.
         StopCoroutine("Co_Login");
@@ -123,6 +125,7 @@ public class LoginPage : TransitionPage
     public void WaitForRegistration()
     {
         StopCoroutine("Co_WaitForRegistration");
+        SubmitRegistration.onClick.RemoveAllListeners();
         StartCoroutine("Co_WaitForRegistration");
     }
 

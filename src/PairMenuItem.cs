@@ -23,7 +23,7 @@ public class PairMenuItem : FoodMenuItem
 		if (string.IsNullOrEmpty (Objective))
 			Objective = "Objective Missing";
 
-		string showNutrients = reader.GetAttribute ("showNutrients");
+		ShowNutrientsFlags = reader.GetAttribute ("showNutrients");
 		if (string.IsNullOrEmpty (Objective))
 			Objective = "Objective Missing";
 		

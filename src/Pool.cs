@@ -8,12 +8,14 @@ using System.Collections.Generic;
 public class Pool
 {
     PoolObject m_PoolObjectPrefab;
+    Transform m_Parent;
     List<PoolObject> m_Inactive = new List<PoolObject>();
     List<PoolObject> m_Active = new List<PoolObject>();
     
     public void Initialize(PoolObject poolObjectPrefab, Transform parent, int startingPoolSize)
     {
         m_PoolObjectPrefab = poolObjectPrefab;
+        m_Parent = parent;
 
         for( int i = 0; i < startingPoolSize; ++i )
         {
@@ -32,6 +34,7 @@ public class Pool
         if( m_Inactive.Count == 0 )
         {
             PoolObject poolObject = GameObject.Instantiate(m_PoolObjectPrefab) as PoolObject;
+            poolObject.transform.SetParent(m_Parent);
             poolObject.SetPoolOwner(this);
             poolObject.Free();
             m_Inactive.Add(poolObject);

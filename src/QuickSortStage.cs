@@ -99,9 +99,12 @@ public class QuickSortStage : Stage
 
     public override void EndStage()
     {
-        // Stops any running intro or eating sequence before the pages they touch are popped.
+        // Stops any running intro, eating sequence or outro before the pages they touch are popped;
+        // input comes back on if the outro was cut off.
         StopCoroutine("Co_PlayIntro");
         StopCoroutine("Co_EatFood");
+        StopCoroutine("Co_PlayOuttro");
+        Core.Instance.InputEnabled = true;
         
         HudPage hudPage = Core.Instance.PageSet.GetPage<HudPage>();
         hudPage.TimerPopupManager.Reset();

@@ -33,6 +33,7 @@ public class RangeMeter : Meter
         if (animDuration <= 0.0f)
         {
             m_Value = value;
+            StopCoroutine("Co_AnimateValue");
 
             var meterTrans      = GetComponent<RectTransform>();
             var indicatorTrans  = Indicator.GetComponent<RectTransform>();

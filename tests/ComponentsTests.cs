@@ -118,9 +118,9 @@ public class ComponentsTests
         // Cut off by deactivation: hidden again when enabled, and not started while inactive.
         exercise.ShowGood();
         Engine.Run(0.6f);
-        go.SetActive(false);
+        exercise.Show(false);
         exercise.ShowGood();
-        go.SetActive(true);
+        exercise.Show(true);
         Engine.Run(0.2f);
         Assert.Equal(0f, status.material.color.a);
         U.Kill(go);
@@ -159,8 +159,28 @@ public class ComponentsTests
         Camera camera = U.Go("Camera", null, typeof(LetterBox)).GetComponent<Camera>();
         camera.rect = new Rect(0.1f, 0.1f, 0.5f, 0.5f);
         Engine.Frame();
-        Assert.Equal(new Rect(0.1f, 0.1f, 0.5f, 0.5f), camera.rect);
+        Assert.Equal(new Rect(0f, 0f, 1f, 1f), camera.rect);
         U.Kill(camera);
+    }
+
+    [Fact]
+    public void MetersSetAtOnceStopTheirAnimation()
+    {
+        FloatMeter floatMeter = U.Add<FloatMeter>("Float", null, typeof(RectTransform));
+        RangeMeter rangeMeter = U.Add<RangeMeter>("Range", null, typeof(RectTransform));
+        FillMeter fillMeter = U.Add<FillMeter>("Fill");
+        floatMeter.Indicator = U.Go("Indicator", floatMeter.transform, typeof(RectTransform)).transform;
+        rangeMeter.Indicator = U.Go("Indicator", rangeMeter.transform, typeof(RectTransform)).transform;
+        fillMeter.FillImage = U.Add<Image>("Image", fillMeter.transform);
+        foreach (Meter meter in new Meter[] { floatMeter, rangeMeter, fillMeter })
+        {
+            meter.SetValue(1f, 1f);
+            Engine.Run(0.2f);
+            meter.SetValue(0.5f, 0f);
+        }
+        Engine.Run(1f);
+        Assert.Equal((50f, 50f, 0.5f), (floatMeter.Indicator.localPosition.y, rangeMeter.Indicator.localPosition.y, fillMeter.FillImage.fillAmount));
+        U.Kill(floatMeter, rangeMeter, fillMeter);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -47,7 +48,7 @@ static class U
 <PairItem foodCorrect='C' foodIncorrect='C'/><PairItem foodCorrect='D' foodIncorrect='A' showNutrients='vpi'/></QuickSortMenu>
 <ForcedChoiceMenu name='Alien' randomize='true'><PairItem foodCorrect='A' foodIncorrect='B'/>
 <PairItem foodCorrect='C' foodIncorrect='D'/><PairItem foodCorrect='B' foodIncorrect='C'/></ForcedChoiceMenu>
-<Foods><Food><Overview name='A' term='Food/A' imageName='Foods/A'/><Serving calories='500' fat='10' protein='20' carbs='100' fiber='5' vitamins='15'/></Food>
+<Foods><Food><Overview name='A' term='Food/A' imageName='Foods/A'/><Serving calories='500' fat='10' protein='20' carbs='100' fiber='5' vitamins='15.0'/></Food>
 <Food><Overview name='B'/></Food><Food><Overview name='C'/></Food><Food><Overview name='D'/></Food></Foods></FoodData>");
         FoodData data = root.AddComponent<FoodData>();
         data.FoodDataFileName = file;
@@ -87,11 +88,18 @@ public class RulesTests
         PairMenu pairs = data.GetMenu<QuickSortMenu>("Pairs");
         PairMenuItem ab = pairs.GetMenuItem(0), da = pairs.GetMenuItem(1);
         Assert.Equal(2, pairs.GetSize());
-        Assert.Equal("A B D A Objective Missing vpi/", string.Join(" ", ab.FoodCorrect.Name, ab.FoodIncorrect.Name, da.FoodCorrect.Name, da.FoodIncorrect.Name, da.Objective, Flags(da)));
+        Assert.Equal("A B D A Objective Missing vpi/ vpi", string.Join(" ", ab.FoodCorrect.Name, ab.FoodIncorrect.Name, da.FoodCorrect.Name, da.FoodIncorrect.Name, da.Objective, Flags(da), da.ShowNutrientsFlags));
 
         // fat 0.4, protein 1, carbs 0.8, fiber 0.5, vitamins 0.3 against Kids.
         Assert.Equal(0.5f, data.GetEnergyScore(a), 4);
         Assert.Equal(2.6f, data.GetTotalScore(a), 4);
+
+        // A culture with a decimal comma reads the file's decimal points the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
+        try { data.Load(); } finally { CultureInfo.CurrentCulture = culture; }
+        data.SetActiveDailyTarget("Kids");
+        Assert.Equal(2.6f, data.GetTotalScore(data.GetMenu<SingleMenu>("Lunch").GetMenuItem(0).Food), 4);
         U.Kill(root);
     }
 
@@ -162,7 +170,7 @@ public class RulesTests
         pool.Initialize(prefab, parent, 2);
         Assert.False(parent.GetChild(1).gameObject.activeSelf);
         PoolObject a = pool.Alloc(), b = pool.Alloc(), c = pool.Alloc();
-        Assert.True(a.transform == parent.GetChild(0) && c.gameObject.activeSelf && a != c && b != c);
+        Assert.True(a.transform == parent.GetChild(0) && c.transform.parent == parent && c.gameObject.activeSelf && a != c && b != c);
         b.Free();
         Assert.False(b.gameObject.activeSelf);
         Assert.Same(b, pool.Alloc());
@@ -291,6 +299,14 @@ public class RulesTests
         carousel.SetMenu(lunch);
         Engine.Frame();
         Assert.Equal((7, "A"), (carousel.transform.childCount, focus()));
+        U.Near(0f, -400f, carousel.transform.GetChild(3));
+
+        // A rotation still running when SetMenu comes: it stops, and the new menu keeps index 0.
+        carousel.RotateToRight();
+        Engine.Run(0.1f);
+        carousel.SetMenu(lunch);
+        Engine.Run(0.5f);
+        Assert.Equal(("A", 1), (focus(), changes));
         U.Near(0f, -400f, carousel.transform.GetChild(3));
 
         FoodPlate plate = U.Add<FoodPlate>("Plate", root.transform);
