@@ -6,8 +6,8 @@ public class CursorRealSense : MonoBehaviour
 	void Start ()
     {
         // Plays the cursor animation once when the object starts.
-        AnimatedUITexture m_AnimatedUITexture = GetComponent<AnimatedUITexture>();
-        m_AnimatedUITexture.Play(AnimatedUITexture.PlaybackType.Once, 0, 0);
+        AnimatedUITexture animatedTexture = GetComponent<AnimatedUITexture>();
+        animatedTexture.Play(AnimatedUITexture.PlaybackType.Once, 0, 0);
     }
 	
 	// Update is called once per frame

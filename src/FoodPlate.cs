@@ -74,8 +74,8 @@ public class FoodPlate : MonoBehaviour
 		while (true) {
 			elapsedTime += Time.deltaTime;
 			float t = Mathf.Clamp01 (elapsedTime / duration);
-			float carouselRotation = Mathf.Lerp (fromRotation, toRotation, t);
-			UpdatePlate (carouselRotation);
+			float plateRotation = Mathf.Lerp (fromRotation, toRotation, t);
+			UpdatePlate (plateRotation);
 			if (t >= 1)
 				break;
 			yield return null;

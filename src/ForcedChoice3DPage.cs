@@ -17,11 +17,11 @@ public class ForcedChoice3dPage : TransitionPage
 		TransitionTransform inFrom = new TransitionTransform (OffscreenMark, 1);
 		TransitionTransform inTo = new TransitionTransform (OnscreenMark, 1);
 		
-		TransitionTransform outFrom = new TransitionTransform (OffscreenMark, 1);
+		TransitionTransform outTo = new TransitionTransform (OffscreenMark, 1);
 		
 		// The Alien slides in from the offscreen mark to the onscreen mark and slides back out to
 		// the offscreen mark.
-		PageTransition.Add (Alien.transform, inFrom, inTo, outFrom);
+		PageTransition.Add (Alien.transform, inFrom, inTo, outTo);
 	}
 
 	public override void Show ()

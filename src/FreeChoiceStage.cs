@@ -414,8 +414,8 @@ public class FreeChoiceStage : Stage
     private void RotateLeft_Scroll()
     {
         var hudPage = Core.Instance.PageSet.GetPage<HudPage>();
-        var shdelta = hudPage.FoodCarousel.RotateLeft.onScroll.ScrollDelta;
-        Debug.Log("ScrollDelta = " + shdelta.ToString());
+        var scrollDelta = hudPage.FoodCarousel.RotateLeft.onScroll.ScrollDelta;
+        Debug.Log("ScrollDelta = " + scrollDelta.ToString());
         hudPage.FoodCarousel.RotateToLeft();
     }
 
@@ -444,8 +444,8 @@ public class FreeChoiceStage : Stage
     private void RotateRight_Scroll()
     {
         var hudPage = Core.Instance.PageSet.GetPage<HudPage>();
-        var shdelta = hudPage.FoodCarousel.RotateRight.onScroll.ScrollDelta;
-        Debug.Log("ScrollDelta = " + shdelta.ToString());
+        var scrollDelta = hudPage.FoodCarousel.RotateRight.onScroll.ScrollDelta;
+        Debug.Log("ScrollDelta = " + scrollDelta.ToString());
         hudPage.FoodCarousel.RotateToRight();
     }
 

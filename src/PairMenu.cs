@@ -76,12 +76,12 @@ public class PairMenu : FoodMenu
 		if (ItemsAvailable.Count == 0)
 			return null;
 
-		int q = 0;
+		int index = 0;
 		if (Randomize)
-			q = UnityEngine.Random.Range (0, ItemsAvailable.Count);
+			index = UnityEngine.Random.Range (0, ItemsAvailable.Count);
 
-		PairMenuItem item = ItemsAvailable [q];
-		ItemsAvailable.RemoveAt (q);
+		PairMenuItem item = ItemsAvailable [index];
+		ItemsAvailable.RemoveAt (index);
 		return item;
 	}
 

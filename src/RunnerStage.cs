@@ -335,18 +335,18 @@ public class RunnerStage : Stage
         float shipMoveDuration = 0.5f;
         // Time counts down from 0.5 s, so t goes 0 to 1; on the last frame t can go past 1 and
         // Lerp clamps it to shipTo.
-        float shipMoveElapsedTime = shipMoveDuration;
+        float shipMoveTimeLeft = shipMoveDuration;
 
         Vector3 shipFrom = new Vector3(0.0f, 0.0f, -15.0f);
         Vector3 shipTo = new Vector3(0.0f, 0.0f, 0.0f);
 
         AudioManager.Instance.FX.Play(EnterScreenSound);
 
-        while(shipMoveElapsedTime > 0.0f)
+        while(shipMoveTimeLeft > 0.0f)
         {
-            shipMoveElapsedTime -= Time.deltaTime;
+            shipMoveTimeLeft -= Time.deltaTime;
 
-            float t = 1.0f - (shipMoveElapsedTime / shipMoveDuration);
+            float t = 1.0f - (shipMoveTimeLeft / shipMoveDuration);
 
             m_RunnerSet.Ship.transform.position = Vector3.Lerp(shipFrom, shipTo, t);
 
@@ -419,7 +419,7 @@ public class RunnerStage : Stage
     {
         ShipLocation location = ShipLocation.Middle;
 
-        float shipMoveElapsedTime = 0.0f;
+        float shipMoveTimeLeft = 0.0f;
 
         Vector3 shipFromPos = Vector3.zero;
         Quaternion shipFromRot = Quaternion.identity;
@@ -475,7 +475,7 @@ public class RunnerStage : Stage
             }
 
             // Check ship location
-			if (shipMoveElapsedTime <= 0)
+			if (shipMoveTimeLeft <= 0)
 			{
                 int newShipLoc;
                 // Input priority is Kinect, then RealSense, then arrow keys; keys are read only
@@ -579,7 +579,7 @@ public class RunnerStage : Stage
 				{
 					location = (ShipLocation) newShipLoc;
 					
-					shipMoveElapsedTime = ShipLaneChangeDuration;
+					shipMoveTimeLeft = ShipLaneChangeDuration;
                     shipFromPos = m_RunnerSet.Ship.transform.position;
                     shipFromRot = m_RunnerSet.Ship.transform.rotation;
                     cameraFromX = Camera.main.transform.position.x;
@@ -590,7 +590,7 @@ public class RunnerStage : Stage
 				{
 					location = (ShipLocation) newShipLoc;
 					
-					shipMoveElapsedTime = ShipLaneChangeDuration;
+					shipMoveTimeLeft = ShipLaneChangeDuration;
                     shipFromPos = m_RunnerSet.Ship.transform.position;
                     shipFromRot = m_RunnerSet.Ship.transform.rotation;
                     cameraFromX = Camera.main.transform.position.x;
@@ -600,9 +600,9 @@ public class RunnerStage : Stage
 			}
 
             // Process ship location change
-			if (shipMoveElapsedTime > 0)
+			if (shipMoveTimeLeft > 0)
 			{
-				shipMoveElapsedTime -= Time.deltaTime;
+				shipMoveTimeLeft -= Time.deltaTime;
 				
 				Vector3 shipToPos;
                 Quaternion shipToRot;
@@ -625,7 +625,7 @@ public class RunnerStage : Stage
 				
                 // The lane curve reshapes t; a curve that leaves 0 to 1 makes the ship overshoot
                 // or stop short of the lane.
-                float t = 1.0f - (shipMoveElapsedTime / ShipLaneChangeDuration);
+                float t = 1.0f - (shipMoveTimeLeft / ShipLaneChangeDuration);
                 t = m_RunnerSet.Ship.LaneChange.Evaluate(t);
 				
 				m_RunnerSet.Ship.transform.position = Vector3.Lerp(shipFromPos, shipToPos, t);

@@ -79,12 +79,12 @@ public class SingleMenu : FoodMenu
 			return null;
 
 		// Without Randomize, items come out in file order.
-		int q = 0;
+		int index = 0;
 		if (Randomize)
-			q = UnityEngine.Random.Range (0, ItemsAvailable.Count);
+			index = UnityEngine.Random.Range (0, ItemsAvailable.Count);
 
-		SingleMenuItem item = ItemsAvailable [q];
-		ItemsAvailable.RemoveAt (q);
+		SingleMenuItem item = ItemsAvailable [index];
+		ItemsAvailable.RemoveAt (index);
 		return item;
 	}
 
