@@ -14,8 +14,6 @@ public class CursorRealSense : MonoBehaviour
 	void Update () 
     {
         // The RealSense hand position is applied as a local position with no conversion.
-        Vector3 temp = Core.Instance.RealSense.HandScreenPosition;
-
-        transform.localPosition = temp;
+        transform.localPosition = Core.Instance.RealSense.HandScreenPosition;
 	}
 }

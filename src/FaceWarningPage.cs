@@ -44,7 +44,7 @@ public class FaceWarningPage : InstructionsPage
 
 	private IEnumerator Co_WaitForFace()
 	{
-		// Unscaled waits are used here, presumably because Paused may stop scaled time.
+		// Unscaled waits are used here because pausing stops scaled time.
 		yield return StartCoroutine(WaitForUnscaledSecondsEnumerator(1f));
         while (!Core.Instance.RealSense.FaceDetected)
         {

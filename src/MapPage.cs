@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using R = UnityEngine.RectTransform;
 
 /// <summary>
 /// Star map UI. It places a button on each star, opens a star to show its missions, and starts the

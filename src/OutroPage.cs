@@ -26,7 +26,7 @@ public class OutroPage : TransitionPage
     {
         Text text = transform.FindChild("Background/Text").GetComponent<Text>();
         // Turns the literal two characters \n in the message into real line breaks.
-        text.text = message.Replace("\\n", '\n'.ToString());
+        text.text = message.Replace("\\n", "\n");
     }
 
     //---------------------------------------------------------------------------------------------
